@@ -20,12 +20,11 @@ public static class AnalyticsUtils
 
 	public static void SendUIEvent(string type, string screen)
 	{
-		// DateTime ticks count 100-nanosecond units, so this value is not in milliseconds.
 		SendEvent("ui", new Dictionary<string, string>
 		{
 			{ "type", type },
 			{ "screen", screen },
-			{ "ms_timestamp", DateTime.UtcNow.Ticks.ToString() }
+			{ "ms_timestamp", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString() }
 		});
 	}
 
@@ -36,12 +35,10 @@ public static class AnalyticsUtils
 
 	public static void SendEndEvent(string type, float duration)
 	{
-        // float.ToString uses the current culture, so the decimal separator can differ between
-        // devices.
         SendEvent("endgame", new Dictionary<string, string>
 		{
 			{ "type", type },
-			{ "duration", duration.ToString() },
+			{ "duration", duration.ToString(System.Globalization.CultureInfo.InvariantCulture) },
 		});
 	}
 
