@@ -59,7 +59,7 @@ namespace BrataRen.MenuSystem
 
 
 			// Collected once, so controllers added under this menu later never animate.
-			transitionControllers = GetComponentsInChildren<TransitionController>();
+			transitionControllers = GetComponentsInChildren<TransitionController>(true);
 
 		}
 

@@ -41,7 +41,7 @@ namespace BrataRen.MenuSystem
 
 
 
-			Present<MainMenu>();
+			Present<SplashScreen>();
 
 		}
 
@@ -296,6 +296,8 @@ namespace BrataRen.MenuSystem
 				popup.OnWillDisappear();
 
 			}
+
+			popups.Clear();
 
 		}
 

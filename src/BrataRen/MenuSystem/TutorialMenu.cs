@@ -18,9 +18,6 @@ namespace BrataRen.MenuSystem
 			next.onClick.AddListener(OnClickNextButton);
 			previous.onClick.AddListener(OnClickPreviousButton);
             close.onClick.AddListener( OnClickCloseButton );
-            // Start runs once per component, not on every presentation. The close button turns
-            // input back on.
-            SystemController.singleton._InputSystems.DeactivateReactiveSystems( );
         }
 
 		private void OnDestroy()
@@ -60,8 +57,10 @@ namespace BrataRen.MenuSystem
 		{
 			base.OnBeforeAppear();
 
-            // Every presentation starts again at the first page.
+            // Every presentation starts again at the first page, with input off. The close button
+            // turns input back on.
             tutorialStep = 0;
+            SystemController.singleton._InputSystems.DeactivateReactiveSystems( );
 
             EnableTutorial( tutorialStep );
         }
