@@ -76,7 +76,7 @@ namespace BrataRen.Tutorial {
 			GameServices.TutorialManager.SetCurrentTutorialStepData(null);
 			GameServices.TutorialManager.SetTutorialEventName(string.Empty);
 
-			AnalyticsUtils.SendTutorialEvent(sData.stepId, sData.stepName, tutorialName);
+			AnalyticsUtils.SendTutorialEvent(sData.stepName, sData.stepId, tutorialName);
 		}
 
 		public bool IsInsideHighlight(Vector2 screenPosition) {
@@ -118,10 +118,52 @@ namespace BrataRen.Tutorial {
             }
         }
 
+		/// <summary>
+		/// Unless the tutorial is done, listens for every step's event and for "tutorialStepEnd",
+		/// then publishes the stored event, so a new player starts at "tutorialStart" and a
+		/// returning one where they left.
+		/// </summary>
 		void Start() {
+			if (GameServices.TutorialManager.IsTutorialDone()) {
+				return;
+			}
+			foreach (TutorialStepData stepData in GameServices.TutorialManager.GetTutorialStepDatas()) {
+				AddEventNameData(stepData.eventTriggeredBy);
+			}
+			AddEventNameData("tutorialStepEnd");
+			foreach (string eventName in eventNames) {
+				TutorialBus.SubscribeGameEvent(eventName, OnTutorialEvent);
+			}
+			TutorialBus.PublishGameEvent(GameServices.TutorialManager.GetTutorialEventName());
 		}
 
+		/// <summary>
+		/// Makes the step that the event triggers current and shows it; "tutorialStepEnd" hides the
+		/// popup and marks the tutorial done.
+		/// </summary>
+		void OnTutorialEvent(string eventName) {
+			if ("tutorialStepEnd".Equals(eventName)) {
+				popup.SetActive(false);
+				GameServices.TutorialManager.SetTutorialDone();
+				return;
+			}
+			foreach (TutorialStepData stepData in GameServices.TutorialManager.GetTutorialStepDatas()) {
+				if (eventName.Equals(stepData.eventTriggeredBy)) {
+					GameServices.TutorialManager.SetCurrentTutorialStepData(stepData);
+					GameServices.TutorialManager.SetTutorialEventName(eventName);
+					popup.GetComponent<TutorialPopup>().Show(stepData);
+					return;
+				}
+			}
+		}
+
+		/// <summary>
+		/// TutorialBus is static, so its subscriptions would outlive this object.
+		/// </summary>
 		void OnApplicationQuit() {
+			foreach (string eventName in eventNames) {
+				TutorialBus.UnSubscribeGameEvent(eventName, OnTutorialEvent);
+			}
 		}
     }
 }
