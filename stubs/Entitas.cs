@@ -133,7 +133,6 @@ namespace Entitas
 
     public interface IGroup<TEntity> where TEntity : class, IEntity
     {
-        int count { get; }
         event Action<TEntity> OnEntityAdded;
         TEntity[] GetEntities();
         TEntity GetSingleEntity();
@@ -147,7 +146,6 @@ namespace Entitas
         public Group(IMatcher<TEntity> matcher) { this.matcher = matcher; }
 
         public event Action<TEntity> OnEntityAdded;
-        public int count => _entities.Count;
         public TEntity[] GetEntities() => _entities.ToArray();
 
         public TEntity GetSingleEntity()
@@ -213,7 +211,6 @@ namespace Entitas
 
     public interface ICollector<TEntity> where TEntity : class, IEntity
     {
-        int count { get; }
         IEnumerable<TEntity> collectedEntities { get; }
         void Activate();
         void Deactivate();
@@ -231,7 +228,6 @@ namespace Entitas
             Activate();
         }
 
-        public int count => _collected.Count;
         public IEnumerable<TEntity> collectedEntities => _collected;
 
         public void Activate()
