@@ -135,7 +135,10 @@ public class BlockGameTests
         }
 
         using (var game = new Game(dataPath))
+        {
+            Assert.Contains("highscore: " + blocks, game.Show());
             Assert.Contains("highscore: " + blocks, game.Run("tap play", "wait 1", "show"));
+        }
     }
 
     [Fact]

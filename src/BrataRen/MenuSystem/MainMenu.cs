@@ -24,6 +24,8 @@ namespace BrataRen.MenuSystem
 			// The highscore listener sits on its own new entity, so OnHighscore updates the label
 			// whenever the highscore changes.
 			_contexts.game.CreateEntity().AddHighscoreListener(this);
+			// Fills the highscore text from the current value; the listener covers later changes.
+			highscore.text = _contexts.game.highscore.value.ToString();
 
 			// Makes the sound icon match the stored mute state before the first tap.
 			UpdateUI();
