@@ -49,12 +49,12 @@ public class MaskController : MonoBehaviour {
 		// The rounding is scaled by the shorter side so corners stay circular whatever the shape
 		// and canvas aspect.
 		if (highlightMask.rect.width >= highlightMask.rect.height) {
-			maskRatio = height / width;
+			maskRatio = width != 0 ? height / width : 0;
 			canvasRatio = (c[2].y - c[0].y) / (c[2].x - c[0].x);
 			mat.SetFloat("_Width", width * radius * 0.5f * canvasRatio * maskRatio);
 			mat.SetFloat("_Height", height * radius * 0.5f);
 		} else {
-			maskRatio = width / height;
+			maskRatio = height != 0 ? width / height : 0;
 			canvasRatio = (c[2].y - c[0].y) / (c[2].x - c[0].x);
 			mat.SetFloat("_Width", width * radius * 0.5f);
 			mat.SetFloat("_Height", height * radius * 0.5f * maskRatio / canvasRatio);
