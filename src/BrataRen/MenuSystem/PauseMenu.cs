@@ -33,9 +33,7 @@ namespace BrataRen.MenuSystem
 
 		private void UpdateUI()
 		{
-            bool isSoundOn = ! GameServices.Audio.IsMuted();
-            
-            score.text = _contexts.game.score.value.ToString( );;
+            score.text = _contexts.game.score.value.ToString( );
         }
 
 		protected override void OnBeforeAppear()
