@@ -2,8 +2,6 @@ using TMPro;
 
 using UnityEngine;
 
-using UnityEngine.Events;
-
 using UnityEngine.UI;
 
 
@@ -32,9 +30,9 @@ namespace BrataRen.MenuSystem
 
 		{
 
-			replay.onClick.AddListener(new UnityAction(OnClickReplayButton));
+			replay.onClick.AddListener(OnClickReplayButton);
 
-			home.onClick.AddListener(new UnityAction(OnClickHomeButton));
+			home.onClick.AddListener(OnClickHomeButton);
 
 
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.Events;
-
 using UnityEngine.UI;
 
 
@@ -26,7 +24,7 @@ namespace BrataRen.MenuSystem
 
 		{
 
-			button.onClick.AddListener(new UnityAction(OnClickButton));
+			button.onClick.AddListener(OnClickButton);
 
 		}
 

@@ -77,8 +77,7 @@ namespace BrataRen.MenuSystem
                     break;
             }
             
-			menuManager.Present<TutorialMenu>
-				 ();
+			menuManager.Present<TutorialMenu>();
 		}
 
 		private void OnClickTutorialButton()
