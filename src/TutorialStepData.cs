@@ -133,7 +133,6 @@ public class ImageData {
     /// </summary>
     public ImageData ShallowCopy() {
         ImageData newImageData = (ImageData)this.MemberwiseClone();
-        newImageData.imageTransform = new TransfomData();
         newImageData.imageTransform = this.imageTransform.ShallowCopy();
         return newImageData;
     }
@@ -154,7 +153,6 @@ public class TextData {
     /// </summary>
     public TextData ShallowCopy() {
         TextData newTextData = (TextData)this.MemberwiseClone();
-        newTextData.textTransform = new TransfomData();
         newTextData.textTransform = this.textTransform.ShallowCopy();
         return newTextData;
     }
