@@ -19,7 +19,7 @@ public class EmitInputSystem : IInitializeSystem, IExecuteSystem
     {
         var mousePosition = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-        for (var i = 0; i < 2; i++)
+        for (var i = 0; i < _mouseEntities.Length; i++)
         {
             if (Input.GetMouseButtonDown(i))
             {

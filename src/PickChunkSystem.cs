@@ -34,8 +34,8 @@ public class PickChunkSystem : ReactiveSystem<InputEntity>
             // entity gets the picked flag.
             var chunkEntity = (GameEntity)entity.chunkBlock.parent.GetEntityLink().entity;
             chunkEntity.isChunkPicked = true;
-            // Dividing by 0.7 enlarges the lifted chunk about 1.43 times.
-            chunkEntity.view.gameObject.transform.localScale = chunkEntity.view.gameObject.transform.localScale / 0.7f;
+            // Dividing by ChunkTray.TrayScale, 0.7, enlarges the lifted chunk about 1.43 times.
+            chunkEntity.view.gameObject.transform.localScale = chunkEntity.view.gameObject.transform.localScale / ChunkTray.TrayScale;
 
             GameServices.Audio.PlayEffect("blockhit", 1, 1, false);
         }
